@@ -1,0 +1,8 @@
+/// <summary>
+/// Implemented by objects whose sound or look depends on the visual mode.
+/// </summary>
+public interface ISwitchable {
+
+	void setVisualMode(int mode);
+	
+}
