@@ -53,7 +53,7 @@ public abstract class Weapon : GameLogicObject, ISwitchable {
 	
 	public string curAnim;
 			
-	public override void Start () {
+	public virtual void Start () {
 		base.Start ();
 		
 		shooting = false;
@@ -339,7 +339,7 @@ public abstract class Weapon : GameLogicObject, ISwitchable {
 		shooting = false;
 	}
 	
-	public override void Update () {
+	public virtual void Update () {
 		base.Update();
 		
 		lifeTime += Time.deltaTime;
