@@ -39,15 +39,21 @@ public static class Program {
 			Input.Set(w[1], w[0] == "hold");
 			Frames(1);
 		}
-		else if (w.Length == 3 && w[0] == "axis" && number)
-			Input.SetAxis(w[1], value);
+		else if (w.Length >= 3 && w[0] == "axis" && number)
+			Input.SetAxis(string.Join(" ", w, 1, w.Length - 2), value);
 		else
 			return "Unknown command: " + command;
 		return null;
 	}
 
+	/// <summary>
+	/// Runs frames; when the last one loaded a level, one more, so that the new level is shown.
+	/// </summary>
 	static void Frames(int count) {
+		bool loaded = false;
 		for (int i = 0; i < count && !Engine.quit; i++)
+			loaded = Engine.Frame(FRAME_TIME);
+		if (loaded)
 			Engine.Frame(FRAME_TIME);
 	}
 
