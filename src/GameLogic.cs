@@ -29,10 +29,7 @@ public class GameLogic : MonoBehaviour {
     private Color CL_WAR_HISCORE = new Color(0.85f, 0.85f, 0.85f, 1);
     private Color CL_CUTE_HISCORE = new Color(0.96f, 0.96f, 0.96f, 1);
     private Color CL_WAR_HISCORE_NUM = new Color(0.8f, 0.8f, 0.8f, 1);
-    /// <summary>
-    /// The blue value 92 is outside the 0..1 range the other components use.
-    /// </summary>
-    private Color CL_CUTE_HISCORE_NUM = new Color(0.92f, 0.92f, 92, 1);
+    private Color CL_CUTE_HISCORE_NUM = new Color(0.92f, 0.92f, 0.92f, 1);
     private Color CL_NONE = new Color(0, 0, 0, 0);
     private Light warLight, cartoonLight;
     private Terrain terrain;

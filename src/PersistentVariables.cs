@@ -85,7 +85,16 @@ public class PersistentVariables : MonoBehaviour {
 		saveMode = enabled;
 	}
 	
+	/// <summary>
+	/// Appends the run id, the seconds in the war and cute looks since the last save and whether the
+	/// look was switched by hand to the statistics file.
+	/// </summary>
 	public void saveStatistics() {
+		StreamWriter w = new StreamWriter("statistics", true);
+		w.WriteLine(runID + " " + (warTimer - warTimerOffset) + " " + (cuteTimer - cuteTimerOffset) + " " + switchedSetting);
+		w.Close();
+		warTimerOffset = warTimer;
+		cuteTimerOffset = cuteTimer;
 	}
 	
 	public bool isSaveMode() {
