@@ -72,7 +72,8 @@ namespace UnityEngine {
 			else
 				velocity = Vector3.zero;
 			foreach (Collider c in entered.Except(blocked))
-				Engine.Send(this, "OnCollisionEnter", new Collision { collider = c });
+				foreach (MonoBehaviour b in GetComponents<MonoBehaviour>())
+					Engine.Send(b, "OnCollisionEnter", new Collision { collider = c });
 			blocked = entered;
 		}
 
