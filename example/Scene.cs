@@ -10,7 +10,7 @@ public static class Scene {
 	public static void Build() {
 		GameLogic gameLogic = new GameObject("GameLogic").AddComponent<GameLogic>();
 		gameLogic.labelStyle = new GUIStyle();
-		gameLogic.defaultFont = gameLogic.warFont = new Font { name = "war" };
+		gameLogic.warFont = new Font { name = "war" };
 		gameLogic.cuteFont = new Font { name = "cute" };
 		gameLogic.warEndgameFont = new Font { name = "warEndgame" };
 		gameLogic.cuteEndgameFont = new Font { name = "cuteEndgame" };
@@ -72,15 +72,9 @@ public static class Scene {
 		camera.AddComponent<MouseLook>().pitch = true;
 		Make("WarSound", camera).AddComponent<AudioSource>();
 
-		GameObject rifleObject = Make("Rifle", camera);
-		Rifle rifle = rifleObject.AddComponent<Rifle>();
-		rifleObject.AddComponent<Animation>();
-		rifle.shootSound = rifleObject.AddComponent<AudioSource>();
-		rifle.reloadSound = rifleObject.AddComponent<AudioSource>();
-		rifle.startReloadSound = rifleObject.AddComponent<AudioSource>();
-		rifle.dryShootSound = rifleObject.AddComponent<AudioSource>();
+		Rifle rifle = MakeWeapon<Rifle>("Rifle", camera, ENEMY_HIT_LAYER);
+		GameObject rifleObject = rifle.gameObject;
 		rifle.mouseLook = camera.GetComponent<MouseLook>();
-		rifle.additionalLayer = ENEMY_HIT_LAYER;
 		rifle.aimCross = new Texture { name = "cross" };
 		rifle.cuteCross = new Texture { name = "cuteCross" };
 		ShotEffects(Make("main", Make("Armature", rifleObject)), true);
@@ -136,9 +130,7 @@ public static class Scene {
 	static void BuildSpawnPoint() {
 		GameObject point = Box(Make("SpawnPoint", null, 0, 2, 20), 0, new Vector3(2, 0.4f, 2), new Vector3(0, -0.8f, 0));
 		point.transform.rotation = Quaternion.Euler(0, 180, 0);
-		SpawnPoint spawnPoint = point.AddComponent<SpawnPoint>();
-		spawnPoint.shootSound = point.AddComponent<AudioSource>();
-		spawnPoint.enemyObj = EnemyPrefab();
+		point.AddComponent<SpawnPoint>().enemyObj = EnemyPrefab();
 		GameObject bunker = Make("bunker", point);
 		bunker.AddComponent<Animation>();
 		Box(Make("Collider", bunker), 0, new Vector3(2, 0.4f, 2), new Vector3(0, -0.8f, 0));
@@ -158,14 +150,7 @@ public static class Scene {
 		soldier.AddComponent<Animation>();
 		soldier.AddComponent<AudioSource>();
 		GameObject spine = Make("Spine", Make("Hips", Make("SoldierArmature", soldier)));
-		GameObject akObject = Make("AK", spine);
-		AK ak = akObject.AddComponent<AK>();
-		akObject.AddComponent<Animation>();
-		ak.shootSound = akObject.AddComponent<AudioSource>();
-		ak.reloadSound = akObject.AddComponent<AudioSource>();
-		ak.dryShootSound = akObject.AddComponent<AudioSource>();
-		ak.rayOrigin = Make("RayOrigin", spine, 0, 0.45f, 0).transform;
-		ak.additionalLayer = PLAYER_HIT_LAYER;
+		MakeWeapon<AK>("AK", spine, PLAYER_HIT_LAYER).rayOrigin = Make("RayOrigin", spine, 0, 0.45f, 0).transform;
 
 		GameObject dog = Make("cuteDog", enemyObject);
 		dog.AddComponent<Animation>();
@@ -202,7 +187,7 @@ public static class Scene {
 	/// Hit particles with blood that sprays down to the ground.
 	/// </summary>
 	static GameObject Particles(string name) {
-		GameObject particles = Effect(name, false);
+		GameObject particles = Engine.Prefab(name);
 		GameObject blood = Make("Blood", particles);
 		blood.transform.localRotation = Quaternion.Euler(90, 0, 0);
 		ParticleEmitter emitter = blood.AddComponent<ParticleEmitter>();
@@ -210,6 +195,18 @@ public static class Scene {
 		emitter.localVelocity = new Vector3(0, 0, 3);
 		blood.AddComponent<Blood>();
 		return particles;
+	}
+
+	static T MakeWeapon<T>(string name, GameObject parent, int additionalLayer) where T : Weapon, new() {
+		GameObject o = Make(name, parent);
+		T weapon = o.AddComponent<T>();
+		o.AddComponent<Animation>();
+		weapon.shootSound = o.AddComponent<AudioSource>();
+		weapon.reloadSound = o.AddComponent<AudioSource>();
+		weapon.startReloadSound = o.AddComponent<AudioSource>();
+		weapon.dryShootSound = o.AddComponent<AudioSource>();
+		weapon.additionalLayer = additionalLayer;
+		return weapon;
 	}
 
 	static void ShotEffects(GameObject parent, bool back) {
