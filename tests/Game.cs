@@ -14,7 +14,7 @@ public static class Game {
 	public static void Start(string highscores = null) {
 		Engine.Reset();
 		UnityEngine.Random.seed = 1;
-		string folder = Path.Combine(Path.GetTempPath(), "the-same-" + Guid.NewGuid());
+		string folder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid());
 		Directory.CreateDirectory(folder);
 		Directory.SetCurrentDirectory(folder);
 		if (highscores != null)
