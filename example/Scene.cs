@@ -104,11 +104,12 @@ public static class Scene {
 
 	static void BuildTerrain() {
 		GameObject ground = Box(Make("Terrain"), GROUND_LAYER, new Vector3(120, 2, 120));
-		TerrainData data = new TerrainData { heightmapResolution = 4, alphamapResolution = 4, splatPrototypes = new SplatPrototype[10] };
+		TerrainData data = new TerrainData { heightmapResolution = 5, alphamapResolution = 4, splatPrototypes = new SplatPrototype[10] };
 		float[,,] splat = new float[4, 4, 10];
 		for (int i = 0; i < 16; i++)
 			splat[i / 4, i % 4, i % 5] = 1;
 		data.SetAlphamaps(0, 0, splat);
+		data.SetHeights(4, 4, new float[,] { { 0.5f } });
 		ground.AddComponent<Terrain>().terrainData = data;
 		ground.AddComponent<FlexTerrain>();
 		ImpactEffect impact = ground.AddComponent<ImpactEffect>();

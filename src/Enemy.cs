@@ -468,7 +468,7 @@ public class Enemy : Body, ISwitchable
 		if(dead)
 		{
 			bool viewTowardsEnemy = Vector3.Dot(player.transform.forward, targetLookDir) > -0.01f;
-			float timeFromHit = stateTimer - lastHitTime;
+			float timeFromHit = stateTimer;
 			
 			// A corpse is removed only when the player faces it, is over 120 units away, or 150
 			// seconds have passed; the dog goes after 25 seconds, the whole enemy after 45.

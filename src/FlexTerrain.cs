@@ -32,7 +32,6 @@ public class FlexTerrain : MonoBehaviour {
 		tdClone.treePrototypes = td.treePrototypes;
 		tdClone.detailPrototypes = td.detailPrototypes;
 		
-		// Heights are also read with the alphamap size, so this assumes matching resolutions.
 		float[, ,] alphamaps = td.GetAlphamaps(0, 0, tdClone.alphamapWidth, tdClone.alphamapHeight);
 		for (int x = 0; x < tdClone.alphamapWidth; x++)
 			for (int y = 0; y < tdClone.alphamapHeight; y++) {
@@ -49,7 +48,7 @@ public class FlexTerrain : MonoBehaviour {
 			}
 		tdClone.SetAlphamaps(0, 0, alphamaps) ;
 		
-		tdClone.SetHeights(0, 0, td.GetHeights(0, 0, tdClone.alphamapWidth, tdClone.alphamapHeight));
+		tdClone.SetHeights(0, 0, td.GetHeights(0, 0, tdClone.heightmapResolution, tdClone.heightmapResolution));
 		groundCopy.GetComponent<Terrain>().terrainData = tdClone;
 	}
 }

@@ -408,6 +408,7 @@ public class GameLogic : MonoBehaviour {
     /// </summary>
     void startGame() {
         score = 0;
+        timer = 0;
         inTitleScreen = false;
         deathScreenCounter = -1;
         playerCamera.tag = "MainCamera";

@@ -95,7 +95,9 @@ public class EffectTests {
 		GameObject copy = GameObject.Find("Terrain(Clone)");
 		Assert.Equal(14, copy.layer);
 		Assert.False(copy.collider.enabled);
-		float[,,] before = Game.Find<Terrain>("Terrain").terrainData.GetAlphamaps(0, 0, 4, 4);
+		TerrainData original = Game.Find<Terrain>("Terrain").terrainData;
+		Assert.Equal(original.GetHeights(0, 0, 5, 5), copy.GetComponent<Terrain>().terrainData.GetHeights(0, 0, 5, 5));
+		float[,,] before = original.GetAlphamaps(0, 0, 4, 4);
 		float[,,] after = copy.GetComponent<Terrain>().terrainData.GetAlphamaps(0, 0, 4, 4);
 		for (int x = 0; x < 4; x++)
 			for (int y = 0; y < 4; y++)

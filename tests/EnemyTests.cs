@@ -43,7 +43,9 @@ public class EnemyTests {
 		Assert.False(soldier.Find("SoldierArmature/Hips/Spine/AK").gameObject.activeSelf);
 		Assert.Single(Game.All("FreeAK(Clone)"));
 		Game.Player.transform.rotation = Quaternion.Euler(0, 180, 0);
-		Game.Run("wait 35");
+		Game.Run("wait 24");
+		Assert.NotNull(enemy.transform.Find("cuteDog"));
+		Game.Run("wait 2");
 		Assert.Null(enemy.transform.Find("cuteDog"));
 		Assert.True(enemy);
 		Game.Run("wait 20");
@@ -86,6 +88,7 @@ public class EnemyTests {
 	[Fact]
 	public void EnemyBudgetGrowsWithTimeAndLimitsTheDistance() {
 		Game.Start();
+		Game.Run("wait 100", "press Confirm");
 		Assert.True(Game.Logic.canSpawnEnemy(90));
 		Assert.False(Game.Logic.canSpawnEnemy(91));
 		Game.Logic.enemySpawned(null);
