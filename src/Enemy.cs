@@ -159,8 +159,8 @@ public class Enemy : Body, ISwitchable
 
 		soldier.animation.wrapMode = WrapMode.Loop;
 
-		// Indexes up to 5 from a random value below 1, so dieSounds must hold at least six clips.
-		soldier.audio.clip = dieSounds[(int)(Random.value * 6)];
+		// Indexes up to 5, so dieSounds must hold at least six clips.
+		soldier.audio.clip = dieSounds[(int)(Random.value * 6) % 6];
 
 
 
@@ -376,11 +376,11 @@ public class Enemy : Body, ISwitchable
 		{
 			stateTimer = 0;
 			
-			state = newState;
-			
 			// A change from State.None plays at once without a crossfade, so the first pose is not
 			// blended from an unset animation.
 			bool fade = state != State.None;
+			
+			state = newState;
 			
 			switch(state)
 			{
@@ -928,7 +928,7 @@ public class Enemy : Body, ISwitchable
 				// play the same reaction.
 				do
 				{
-					anim = (int)(Random.value*3f);
+					anim = (int)(Random.value*3f) % 3;
 				} while(anim == curHitAnim);
 				
 				curHitAnimState = hitAnims[anim];

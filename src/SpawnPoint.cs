@@ -133,7 +133,7 @@ public class SpawnPoint : MonoBehaviour {
 				shootTimer = 0;
 			}
 			gun.rotation = Quaternion.Lerp(gun.rotation,
-				Quaternion.Euler(new Vector3(0, horAngle, 0)), 0.5f);
+				Quaternion.Euler(new Vector3(0, horAngle / Mathf.PI * 180, 0)), 0.5f);
 		}
 		
 		if (gameLogic.inGame()) {

@@ -14,8 +14,7 @@ public class Tree : MonoBehaviour {
 	void Update () {
 		timer -= Time.deltaTime;
 		if (timer <= 0) {
-			// Random.value can return 1, which would index one past the end.
-			audio.clip = clips[(int)(Random.value * clips.Length)];
+			audio.clip = clips[(int)(Random.value * clips.Length) % clips.Length];
 			if (audio.enabled) {
 				audio.Play();
 			}
