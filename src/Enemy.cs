@@ -702,7 +702,7 @@ public class Enemy : Body, ISwitchable
 						else
 							vertAngleShoot = -Mathf.Acos(horAngleNew);
 
-						horAngle = horAngle / 3.1415927f * 180f;
+						horAngle = horAngle / Mathf.PI * 180f;
 
 						
 						transform.rotation = Quaternion.Euler(new Vector3(0,horAngle,0));
@@ -734,7 +734,7 @@ public class Enemy : Body, ISwitchable
 				holdAnim.time = 0.9f;
 			
 			
-			shootOrigin.rotation = Quaternion.Euler(new Vector3(-vertAngleShoot/3.1415927f * 180,horAngle,0));
+			shootOrigin.rotation = Quaternion.Euler(new Vector3(-vertAngleShoot/Mathf.PI * 180,horAngle,0));
 
 			targetRendererEnabled(!spawning && targetLookDistance < 50f);
 
