@@ -35,8 +35,6 @@ public class AK : Weapon {
 	
 	public override void Update() {
 		
-		bool dee = true;
-		
 		base.Update();
 		
 		if (counter > 0) {
@@ -48,7 +46,7 @@ public class AK : Weapon {
 				// Every 0.047 s the switch flips, so a round fires every other tick, about one per
 				// 0.094 s.
 				counter = 0.047f;
-				shootSwitch ^= dee;
+				shootSwitch = !shootSwitch;
 				setShotEffectEnabled(shootSwitch && isWarSetting());
 				if (carrier) {
 					carrier.shotCallback(shootSwitch);

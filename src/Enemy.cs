@@ -468,13 +468,12 @@ public class Enemy : Body, ISwitchable
 		if(dead)
 		{
 			bool viewTowardsEnemy = Vector3.Dot(player.transform.forward, targetLookDir) > -0.01f;
-			float timeFromHit = stateTimer;
 			
 			// A corpse is removed only when the player faces it, is over 120 units away, or 150
 			// seconds have passed; the dog goes after 25 seconds, the whole enemy after 45.
-			if(viewTowardsEnemy || targetLookDistance > 120f || timeFromHit > 150f)
+			if(viewTowardsEnemy || targetLookDistance > 120f || stateTimer > 150f)
 			{
-				if(timeFromHit > 25f)
+				if(stateTimer > 25f)
 				{
 					if(dog != null && dog.gameObject != null)
 					{
@@ -482,7 +481,7 @@ public class Enemy : Body, ISwitchable
 						dog = null;
 					}
 
-					if(timeFromHit > 45f)
+					if(stateTimer > 45f)
 						Destroy(gameObject);
 				}
 			}

@@ -247,7 +247,7 @@ public class GameLogic : MonoBehaviour {
             inTitleScreen = USE_TITLE_SCREEN;
             if (inTitleScreen) {
                 ammoObject.GetComponent<Ammo>().setVisible(false);                              // ISwitchable?
-                player.setVisible(false); // ISwitchable?                                        // ISwitchable?
+                player.setVisible(false);                                                       // ISwitchable?
                 // The tag is swapped along with the enabled flag, so lookups of the main camera
                 // find the camera that is active.
                 titleCamera.tag="MainCamera";
@@ -484,8 +484,6 @@ public class GameLogic : MonoBehaviour {
     /// height.
     /// </summary>
     public void textShadow(float x, float y, string text, GUIStyle style, float size, int offset) {
-        Quaternion q = Quaternion.identity;
-
         style.fontSize = projHeight(size);
         style.normal.textColor = shadowColor;
         Rect r = projCenteredRect(x, y, 1, .5f);
@@ -582,12 +580,12 @@ public class GameLogic : MonoBehaviour {
 
             // Health
             labelStyle.alignment = TextAnchor.MiddleCenter;
-            float h = (float)player.getHealth() / player.getMaxHealth();
+            float h = player.getHealth() / player.getMaxHealth();
             fontColor = new Color(0.8f + h * 0.2f, h, h);
             textShadow(ws ? -1.2f : -1.26f, simpleOffset, ws ? "Health:" : "Happiness:", labelStyle, 0.035f, 1);
             // The shown percentage can only go down: it is held to the lowest value shown so far,
             // with the 100 start giving the ceiling, and never goes below 0.
-            int healthP = (int)((float)player.getHealth() / player.getMaxHealth() * 100);
+            int healthP = (int)(player.getHealth() / player.getMaxHealth() * 100);
             if (healthP > minHPOut)
                 healthP = minHPOut;
             if (healthP < 0)
@@ -712,9 +710,8 @@ public class GameLogic : MonoBehaviour {
         // Random.value can be 1.0, which would index one past the end; the modulo wraps that back
         // to 0.
         ammoListPos %= ammoSpots.Count;
-        int ind = ammoListPos;
 
-        Transform spot = ammoSpots[ind].transform;
+        Transform spot = ammoSpots[ammoListPos].transform;
         ammo.transform.position = new Vector3(spot.position.x, spot.position.y + 0.5f, spot.position.z);
     }
 

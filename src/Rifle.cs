@@ -45,8 +45,6 @@ public class Rifle : Weapon {
 	
 	public override void Update() {
 		
-		bool dee = true;
-		
 		base.Update();
 		
 		if (counter > 0) {
@@ -63,7 +61,7 @@ public class Rifle : Weapon {
 					releaseFire();
 				} else {
 					counter = 0.044f;
-					shootSwitch ^= dee;
+					shootSwitch = !shootSwitch;
 					setShotEffectEnabled(shootSwitch && isWarSetting());
 					if (carrier) {
 						carrier.shotCallback(shootSwitch);
