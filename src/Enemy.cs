@@ -673,17 +673,17 @@ public class Enemy : Body, ISwitchable
 				{
 					// The horizontal length of a unit direction is the cosine of its pitch, so
 					// acos gives the pitch; clamping to 1 keeps acos away from NaN from rounding.
-					float horAngleNew = Mathf.Sqrt(targetLookDir.x * targetLookDir.x + targetLookDir.z * targetLookDir.z);
+					float horDirMag = Mathf.Sqrt(targetLookDir.x * targetLookDir.x + targetLookDir.z * targetLookDir.z);
 					
-					if(horAngleNew > 0)
+					if(horDirMag > 0)
 					{
-						if(horAngleNew > 1)
-							horAngleNew = 1;
+						if(horDirMag > 1)
+							horDirMag = 1;
 
 						if(targetLookDir.y > 0)
-							vertAngleLook = Mathf.Acos(horAngleNew);
+							vertAngleLook = Mathf.Acos(horDirMag);
 						else
-							vertAngleLook = -Mathf.Acos(horAngleNew);
+							vertAngleLook = -Mathf.Acos(horDirMag);
 						
 						if(horizDir.x > 0)
 							horAngle = Mathf.Acos(horizDir.z);
@@ -691,15 +691,15 @@ public class Enemy : Body, ISwitchable
 							horAngle = -Mathf.Acos(horizDir.z);
 
 
-						horAngleNew = Mathf.Sqrt(viewDir.x * viewDir.x + viewDir.z * viewDir.z);
+						horDirMag = Mathf.Sqrt(viewDir.x * viewDir.x + viewDir.z * viewDir.z);
 
-						if(horAngleNew > 1)
-							horAngleNew = 1;
+						if(horDirMag > 1)
+							horDirMag = 1;
 
 						if(viewDir.y > 0)
-							vertAngleShoot = Mathf.Acos(horAngleNew);
+							vertAngleShoot = Mathf.Acos(horDirMag);
 						else
-							vertAngleShoot = -Mathf.Acos(horAngleNew);
+							vertAngleShoot = -Mathf.Acos(horDirMag);
 
 						horAngle = horAngle / Mathf.PI * 180f;
 
