@@ -31,6 +31,6 @@ public class Ball : GameLogicObject, ISwitchable {
 
 	public void setVisualMode(int mode) {
 		// Audible only in mode 1.
-		GetComponent<AudioSource>().volume = mode == 1 ? 1 : 0;
+		GetComponent<AudioSource>().volume = mode == GameLogic.CUTE_MODE ? 1 : 0;
 	}
 }

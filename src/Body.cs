@@ -252,7 +252,7 @@ public class TargetArea : MonoBehaviour
 
 public class DefaultSwitcher : MonoBehaviour, ISwitchable
 {
-	public int visibleMode = 0;
+	public int visibleMode = GameLogic.WAR_MODE;
 
 	
 	void Start () 

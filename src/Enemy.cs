@@ -978,12 +978,12 @@ public class Enemy : Body, ISwitchable
 	{
 		if(dog)
 		{
-			barkSound.volume = mode == 1 ? 0.8f : 0f;
-			dog.audio.volume = (mode == 1 ? 1 : 0);
+			barkSound.volume = mode == GameLogic.CUTE_MODE ? 0.8f : 0f;
+			dog.audio.volume = (mode == GameLogic.CUTE_MODE ? 1 : 0);
 		}
 
 
-		soldier.audio.volume = (mode == 0 ? 1 : 0);
+		soldier.audio.volume = (mode == GameLogic.WAR_MODE ? 1 : 0);
 
 
 	}

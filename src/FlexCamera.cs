@@ -18,13 +18,13 @@ public class FlexCamera: MonoBehaviour, ISwitchable {
     /// which hides layers 9, 12 and 13.
     /// </summary>
     public void setVisualMode(int mode) {
-        GetComponent<Camera>().cullingMask = mode == 0 ? WAR_MASK : CUTE_MASK;
+        GetComponent<Camera>().cullingMask = mode == GameLogic.WAR_MODE ? WAR_MASK : CUTE_MASK;
 
         // Only the war look shows the skybox; the cute look clears depth only, so the skybox
         // component is switched off too.
-        camera.GetComponent<Skybox>().enabled = (mode == 0);
+        camera.GetComponent<Skybox>().enabled = (mode == GameLogic.WAR_MODE);
 
-        if (mode == 0) {
+        if (mode == GameLogic.WAR_MODE) {
             camera.clearFlags = CameraClearFlags.Skybox;
         }
         else {

@@ -163,7 +163,7 @@ public class GameLogic : MonoBehaviour {
     /// </summary>
     public void refreshSetting() {
         if (persistentVariables.isSaveMode()) {
-            persistentVariables.visualMode = 1;
+            persistentVariables.visualMode = CUTE_MODE;
         }
 
         curSetting = persistentVariables.visualMode;
@@ -546,7 +546,7 @@ public class GameLogic : MonoBehaviour {
             textShadow(.22f, .048750006f, "Hiscores:", labelStyle, 0.045f, 2);
 
             fontColor = ws ? CL_WAR_HISCORE_NUM : CL_CUTE_HISCORE_NUM;
-            for (int i = 0; i < 5; i++) {
+            for (int i = 0; i < PersistentVariables.HI_SCORE_COUNT; i++) {
                 // Rows are spaced 0.07 apart in screen units, twice the font size.
                 float y = -.072f - i * .035f * 2;
                 textShadow(.32f, y, (i + 1) + ".  " + persistentVariables.hiScores[i], labelStyle, 0.035f, 1);

@@ -20,7 +20,7 @@ public class Music : GameLogicObject, IGameOverCallback, ISwitchable {
 	
 	private void refreshVolume() {
 		// Music is audible only in visual mode 1.
-		audio.volume = gameLogic.getVisualMode() == 1 ? volume : 0;
+		audio.volume = gameLogic.getVisualMode() == GameLogic.CUTE_MODE ? volume : 0;
 	}
 
 	public void onStartGame(int mode) {

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class MuteSwitcher : MonoBehaviour, ISwitchable {
 	
-	public int nonMuteMode = 1;
+	public int nonMuteMode = GameLogic.CUTE_MODE;
 	
 	public void setVisualMode(int mode) {
 		// Any mode other than nonMuteMode silences this source.

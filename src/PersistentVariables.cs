@@ -38,14 +38,14 @@ public class PersistentVariables : MonoBehaviour {
 				if (line != null)
 					hiScores[i] = int.Parse(line); 
 			} else {
-				hiScores[i] = (5 - i) * 100;
+				hiScores[i] = (HI_SCORE_COUNT - i) * 100;
 			}
 		}
 		if (r != null) {
 			r.Close();
 		}
 
-		visualMode = 0;
+		visualMode = GameLogic.WAR_MODE;
 		runID = (int) (Random.value * 5000000);
 	}
 
@@ -81,7 +81,7 @@ public class PersistentVariables : MonoBehaviour {
 	
 	public void setSaveMode(bool enabled) {
 		// Turning save mode on or off always sets visual mode 1.
-		visualMode = 1;
+		visualMode = GameLogic.CUTE_MODE;
 		saveMode = enabled;
 	}
 	

@@ -185,10 +185,10 @@ public class Player : Body, ISwitchable {
 	}
 
 	public void setVisualMode(int mode) {
-		if (mode == 1) {
+		if (mode == GameLogic.CUTE_MODE) {
 			flashTex.enabled = false;
 		}
 		// The war ambience plays only in mode 0.
-		warSound.volume = mode == 0 ? 1 : 0;
+		warSound.volume = mode == GameLogic.WAR_MODE ? 1 : 0;
 	}
 }

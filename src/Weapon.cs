@@ -368,7 +368,7 @@ public abstract class Weapon : GameLogicObject, ISwitchable {
 	public virtual void setVisualMode(int mode) {
 		// Mode 0 plays the weapon sounds; any other mode mutes them and plays the ball's sound
 		// instead.
-		float c = mode != 0 ? 0 : 1;
+		float c = mode != GameLogic.WAR_MODE ? 0 : 1;
 		
 		shootSound.volume = c;
 		if(reloadSound)
